@@ -99,14 +99,14 @@ namespace HttpRider.Tests
             this.Click("buttonStop");
         }
 
-        // fills a Csv template with a folder holding a file of three rows and selects its data
-        public void SelectCsv(string folder)
+        // fills a Csv template with a folder holding people.csv, three rows, and selects the file's data
+        public void SelectCsv(string folder, string file = "people.csv")
         {
             System.IO.File.WriteAllLines(System.IO.Path.Combine(folder, "people.csv"), new[] { "alice,1", "bob,2", "carol,3" });
             var link = this.Control<LinkLabel>("linkLabelCsvDemo");
             typeof(Main).GetMethod("linkLabelCsvDemo_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this.Main, new object[] { link, new LinkLabelLinkClickedEventArgs(link.Links[0]) });
             this.Control<TextBox>("textBoxConnectionString").Text = this.Control<TextBox>("textBoxConnectionString").Text.Replace("/*Directory path*/", folder);
-            this.Control<TextBox>("textBoxQuery").Text = this.Control<TextBox>("textBoxQuery").Text.Replace("/*File name*/", "people.csv");
+            this.Control<TextBox>("textBoxQuery").Text = this.Control<TextBox>("textBoxQuery").Text.Replace("/*File name*/", file);
             this.Click("buttonGet");
         }
 

@@ -227,5 +227,24 @@ namespace HttpRider.Tests
                 Assert.True(app.Control<Button>("btnNext").Enabled);
             }
         }
+
+        [Fact]
+        public void FailingQueryOrInvalidRegexIsReportedAndTheProgramGoesOn()
+        {
+            using (var app = new Driver())
+            {
+                app.AnswerDialogs();
+                app.Next();
+                app.SelectCsv(Path.GetTempPath(), "misspelt.csv");
+                Assert.Equal(0, app.Control<DataGridView>("dataGridViewDataSource").Rows.Count);
+                Assert.Equal("S&kip >", app.Control<Button>("btnNext").Text);
+
+                app.Next();
+                app.Control<TextBox>("textBoxAllowRegexFilter").Text = "(unclosed";
+                app.Click("buttonStart");
+                Assert.True(app.Control<Button>("buttonStart").Enabled);
+                Assert.False(app.Control<Button>("buttonStop").Enabled);
+            }
+        }
     }
 }
