@@ -84,9 +84,7 @@ namespace System.Data.OleDb
                         var rows = new List<object[]>();
                         while (reader.Read())
                         {
-                            var row = new object[reader.FieldCount];
-                            reader.GetValues(row);
-                            rows.Add(row);
+                            rows.Add(Enumerable.Range(0, reader.FieldCount).Select(reader.GetValue).ToArray());
                         }
                         return rows;
                     }

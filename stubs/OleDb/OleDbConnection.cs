@@ -7,17 +7,17 @@ namespace System.Data.OleDb
 {
     public sealed class OleDbConnection : IDisposable
     {
+        private readonly DbConnectionStringBuilder settings;
+
         public OleDbConnection(string connectionString)
         {
-            this.Settings = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            this.settings = new DbConnectionStringBuilder { ConnectionString = connectionString };
         }
-
-        internal DbConnectionStringBuilder Settings { get; private set; }
 
         internal string Setting(string key)
         {
             object value;
-            return this.Settings.TryGetValue(key, out value) ? Convert.ToString(value) : string.Empty;
+            return this.settings.TryGetValue(key, out value) ? Convert.ToString(value) : string.Empty;
         }
 
         public OleDbCommand CreateCommand()
