@@ -12,6 +12,8 @@ namespace Fiddler
     public static class FiddlerApplication
     {
         private static readonly string[] HopHeaders = { "Connection", "Proxy-Connection", "Keep-Alive", "Expect", "Transfer-Encoding", "Content-Length" };
+        // request and status lines and headers are bytes as they come
+        private static readonly Encoding HeaderEncoding = Encoding.GetEncoding("ISO-8859-1");
         private static TcpListener listener;
 
         public static event SessionStateHandler BeforeResponse;
@@ -158,7 +160,7 @@ namespace Fiddler
 
         private static void Write(Stream stream, StringBuilder head, byte[] body)
         {
-            var bytes = Encoding.GetEncoding("ISO-8859-1").GetBytes(head.ToString());
+            var bytes = HeaderEncoding.GetBytes(head.ToString());
             stream.Write(bytes, 0, bytes.Length);
             stream.Write(body, 0, body.Length);
         }
@@ -193,7 +195,7 @@ namespace Fiddler
                 }
                 line.WriteByte((byte)b);
             }
-            return Encoding.GetEncoding("ISO-8859-1").GetString(line.ToArray()).TrimEnd('\r');
+            return HeaderEncoding.GetString(line.ToArray()).TrimEnd('\r');
         }
 
         // the body without chunk framing; with no length it runs to the end when toEnd is set
