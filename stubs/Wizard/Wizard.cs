@@ -88,6 +88,8 @@ namespace Gui.Wizard
                 this.currentPage.Visible = false;
             }
             this.currentPage = page;
+            // no page is a finish page: the page's own handlers may change the caption after this
+            this.btnNext.Text = "&Next >";
             page.Visible = true;
             page.BringToFront();
             // docked last so the page fills what the bar leaves

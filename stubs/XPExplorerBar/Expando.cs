@@ -33,6 +33,11 @@ namespace XPExplorerBar
                 if (this.collapsed != value)
                 {
                     this.collapsed = value;
+                    // a collapsed expando shows its header only
+                    foreach (Control item in this.Items)
+                    {
+                        item.Visible = !value;
+                    }
                     this.ApplyHeight();
                     if (this.StateChanged != null)
                     {
