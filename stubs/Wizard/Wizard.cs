@@ -88,8 +88,9 @@ namespace Gui.Wizard
                 this.currentPage.Visible = false;
             }
             this.currentPage = page;
-            // no page is a finish page: the page's own handlers may change the caption after this
+            // no page is a finish page: the page's own handlers may change the caption and grey it after this
             this.btnNext.Text = "&Next >";
+            this.btnNext.Enabled = true;
             page.Visible = true;
             page.BringToFront();
             // docked last so the page fills what the bar leaves
