@@ -1066,9 +1066,10 @@ namespace HttpRider
                 try
                 {
                     // only check that the file can be read as a scenario
-                    using (FileStream binaryFile = new FileStream(this.openFileDialogScenario.FileName, FileMode.Open))
+                    using (FileStream binaryFile = new FileStream(this.openFileDialogScenario.FileName, FileMode.Open, FileAccess.Read))
                     {
                         BinaryFormatter binaryFormatter = new BinaryFormatter();
+                        binaryFormatter.Binder = new ScenarioBinder();
                         binaryFormatter.Deserialize(binaryFile);
                     }
                     this.textBoxScenarioFilePath.Text = this.openFileDialogScenario.FileName;
@@ -1087,9 +1088,10 @@ namespace HttpRider
             {
                 // load scenario into gridview dialog and save a local copy
                 // of the scenario only in case we return back and choose a different scenario
-                using (FileStream binaryFile = new FileStream(this.textBoxScenarioFilePath.Text, FileMode.Open))
+                using (FileStream binaryFile = new FileStream(this.textBoxScenarioFilePath.Text, FileMode.Open, FileAccess.Read))
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    binaryFormatter.Binder = new ScenarioBinder();
                     this.httpScenario = (HttpScenario)binaryFormatter.Deserialize(binaryFile);
                 }
 
@@ -1258,7 +1260,7 @@ namespace HttpRider
             // start recording
             FiddlerApplication.BeforeResponse += new SessionStateHandler(Fiddler_BeforeResponse);
             int port;
-            FiddlerApplication.Startup(int.TryParse(ConfigurationManager.AppSettings["AllowOnlyRegex"], out port) ? port : 8877, true, true);
+            FiddlerApplication.Startup(int.TryParse(ConfigurationManager.AppSettings["ProxyPort"], out port) ? port : 8877, true, true);
 
             this.textBoxAllowRegexFilter.Enabled = false;
             this.textBoxNotAllowRegexFilter.Enabled = false;
@@ -1579,7 +1581,7 @@ namespace HttpRider
             var gets = new Dictionary<HttpRecord, List<KeyValuePair<string, string>>>();
 
             // get data source row randomly
-            var dataSourceRow = scenario.DataSource != null ? scenario.DataSource.Rows[new Random(DateTime.Now.Millisecond).Next(scenario.DataSource.Rows.Count)] : null;
+            var dataSourceRow = scenario.DataSource != null ? scenario.DataSource.Rows[new Random(Guid.NewGuid().GetHashCode()).Next(scenario.DataSource.Rows.Count)] : null;
 
             // run
             foreach (HttpRecord httpRecord in scenario.HttpRecords)
@@ -1692,7 +1694,12 @@ namespace HttpRider
                 }
                 catch (Exception)
                 {
-                    // burn that
+                    // a failure that is no web error (an unknown data source column, say) is shown
+                    // as an unknown error; a web error is already collected
+                    if (!httpResults.ContainsKey(httpRecord.Id))
+                    {
+                        httpResults.Add(httpRecord.Id, new Tuple<double, HttpStatusCode?, WebExceptionStatus?>(0, default(HttpStatusCode?), WebExceptionStatus.UnknownError));
+                    }
                 }
                 finally
                 {

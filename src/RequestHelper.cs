@@ -153,11 +153,14 @@ namespace HttpRider
             // longer change once this returns.
             if (body != null)
             {
-                result.ContentLength = body.Length;
+                // the length is that of the encoded bytes, which a multi-byte encoding makes longer
+                // than the text
+                var bytes = Encoding.Default.GetBytes(body);
+                result.ContentLength = bytes.Length;
 
                 using (var stream = result.GetRequestStream())
                 {
-                    stream.Write(Encoding.Default.GetBytes(body), 0, body.Length);
+                    stream.Write(bytes, 0, bytes.Length);
                 }
             }
             else
@@ -214,10 +217,26 @@ namespace HttpRider
             {
                 // A partial-page response is read as '|'-separated groups of four: length, type,
                 // id and content.
-                var parts = content.Split(new string[] { "|" }, StringSplitOptions.None);
+                var pieces = content.Split(new string[] { "|" }, StringSplitOptions.None);
+                var parts = new List<string>();
+                for (int i = 0; i < pieces.Length; i++)
+                {
+                    // The content holds 'length' characters, '|' among them, so the pieces it was
+                    // split into are joined again.
+                    var piece = pieces[i];
+                    int length;
+                    if (parts.Count % 4 == 3 && int.TryParse(parts[parts.Count - 3], out length))
+                    {
+                        while (piece.Length < length && i + 1 < pieces.Length)
+                        {
+                            piece += "|" + pieces[++i];
+                        }
+                    }
+                    parts.Add(piece);
+                }
                 // Trailing pieces that do not fill a whole group are dropped, so parts[i + 3] is
                 // always in range for i % 4 == 0. Eleven pieces give 8, two groups.
-                parts = parts.Take(parts.Length - parts.Length % 4).ToArray();
+                parts = parts.Take(parts.Count - parts.Count % 4).ToList();
 
                 // Hidden fields with a blank id are skipped; the content piece becomes the value.
                 var result = parts
@@ -300,7 +319,7 @@ namespace HttpRider
             return sp1
                 .Select(o => o.Split(new string[] { "=" }, StringSplitOptions.None))
                 .Where(o => o.Length > 1)
-                .Select(o => new KeyValuePair<string, string>(HttpUtility.HtmlDecode(o[0]), o.Length >= 1 ? HttpUtility.HtmlDecode(o[1]) : null))
+                .Select(o => new KeyValuePair<string, string>(HttpUtility.UrlDecode(o[0]), o.Length >= 1 ? HttpUtility.UrlDecode(o[1]) : null))
                 .ToList();
         }
 
@@ -346,7 +365,7 @@ namespace HttpRider
                 return null;
             }
 
-            return string.Join("&", post.Select(kvp => string.Format("{0}={1}", HttpUtility.HtmlEncode(kvp.Key), HttpUtility.HtmlEncode(kvp.Value))));
+            return string.Join("&", post.Select(kvp => string.Format("{0}={1}", HttpUtility.UrlEncode(kvp.Key), HttpUtility.UrlEncode(kvp.Value))));
         }
 
         public static string GetRequestQueryAsContent(List<KeyValuePair<string, string>> query)

@@ -120,7 +120,7 @@ namespace HttpRider.Tests
             grid.EndEdit();
         }
 
-        // Save has no other way in: a timer answers its file dialog with the name already set, then its message
+        // Save and "..." have no other way in: a timer answers their file dialog with the name already set, then the message
         public void AnswerDialogs()
         {
             this.dialogs = new System.Windows.Forms.Timer { Interval = 200, Enabled = true };
@@ -128,7 +128,7 @@ namespace HttpRider.Tests
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f != this.Main && f.Visible).ToList())
                 {
-                    Descendants(form).OfType<Button>().First(b => b.Text == "Save" || b.Text == "OK").PerformClick();
+                    Descendants(form).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open" || b.Text == "OK").PerformClick();
                 }
             };
         }

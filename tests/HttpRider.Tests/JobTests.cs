@@ -75,9 +75,21 @@ namespace HttpRider.Tests
                 new BinaryFormatter().Serialize(file, new HttpScenario(new List<HttpRecord> { record }, null));
             }
 
+            var other = Path.GetTempFileName();
+            using (var file = File.Create(other))
+            {
+                new BinaryFormatter().Serialize(file, new List<string> { "not a scenario" });
+            }
+
             using (var app = new Driver())
             {
                 app.Control<RadioButton>("radioButtonLoadScenario").Checked = true;
+                Assert.False(app.Control<Button>("btnNext").Enabled);
+                // "..." refuses a file that holds something else
+                app.Field<OpenFileDialog>("openFileDialogScenario").FileName = other;
+                app.AnswerDialogs();
+                app.Click("buttonLoadScenario");
+                Assert.Equal(string.Empty, app.Control<TextBox>("textBoxScenarioFilePath").Text);
                 Assert.False(app.Control<Button>("btnNext").Enabled);
                 // what "..." does once its dialog has given a readable file
                 app.Control<TextBox>("textBoxScenarioFilePath").Text = path;

@@ -47,12 +47,12 @@ namespace HttpRider.Tests
         {
             using (var site = new Site())
             {
-                var request = RequestHelper.BuildPost(new Uri(site.Url + "submit"), 5000, Pairs("Content-Type", "application/x-www-form-urlencoded"), "name=joe", new CookieContainer());
+                var request = RequestHelper.BuildPost(new Uri(site.Url + "submit"), 5000, Pairs("Content-Type", "application/x-www-form-urlencoded"), "name=jöe", new CookieContainer());
                 request.GetResponse().Close();
 
                 Assert.Equal("POST", request.Method);
-                Assert.Equal(8, request.ContentLength);
-                Assert.Equal("name=joe", site.Posts.Single());
+                Assert.Equal(9, request.ContentLength);
+                Assert.Equal("name=jöe", site.Posts.Single());
             }
 
             Assert.Equal(0, RequestHelper.BuildPost(new Uri("http://127.0.0.1/"), 1, Pairs(), null, new CookieContainer()).ContentLength);
@@ -63,6 +63,7 @@ namespace HttpRider.Tests
         public void PostAndQueryDataAreParsed()
         {
             Assert.Equal(Pairs("a", "b", "y", "1"), RequestHelper.GetRequestPostAsDictionary("a=b=c&&x&y=1"));
+            Assert.Equal(Pairs("a b", "1 2", "c", "&"), RequestHelper.GetRequestPostAsDictionary("a+b=1+2&c=%26"));
             Assert.Null(RequestHelper.GetRequestPostAsDictionary((string)null));
 
             Assert.Equal(Pairs("a", null, "b", "1 2", "c", "x"), RequestHelper.GetRequestQueryAsDictionary(new Uri("http://h/p?a&b=1%202&c=x=y")));
@@ -73,7 +74,7 @@ namespace HttpRider.Tests
         [Fact]
         public void PostAndQueryDataAreBuiltInListOrder()
         {
-            Assert.Equal("b=&lt;1&gt;&a=2", RequestHelper.GetRequestPostAsContent(Pairs("b", "<1>", "a", "2")));
+            Assert.Equal("b=1+%26+2%3d3%2b4&a=2", RequestHelper.GetRequestPostAsContent(Pairs("b", "1 & 2=3+4", "a", "2")));
             Assert.Equal(string.Empty, RequestHelper.GetRequestPostAsContent(Pairs()));
             Assert.Null(RequestHelper.GetRequestPostAsContent((List<KeyValuePair<string, string>>)null));
 
@@ -96,16 +97,19 @@ namespace HttpRider.Tests
         [Fact]
         public void PartialPageAnswerMergesHiddenFieldsWithUpdatePanelInputs()
         {
+            var piped = "<input id=\"z\" value=\"a|b\"/>";
             var content = string.Join("|", new[]
             {
                 "1", "hiddenField", "__VIEWSTATE", "old",
                 "2", "hiddenField", " ", "blank id",
                 "3", "updatePanel", "panel", "<input id=\"x\" value=\"1\"/><input id=\"__viewstate\" value=\"new\"/><input value=\"no id\"/>",
                 "4", "updatePanel", "", "<input id=\"y\"/>",
+                piped.Length.ToString(), "updatePanel", "piped", piped,
+                "5", "hiddenField", "after", "value",
                 "5",
             });
 
-            Assert.Equal(Pairs("__VIEWSTATE", "new", "x", "1"), RequestHelper.GetResponsePostAsDictionary(content, true));
+            Assert.Equal(Pairs("__VIEWSTATE", "new", "after", "value", "x", "1", "z", "a|b"), RequestHelper.GetResponsePostAsDictionary(content, true));
         }
     }
 }
