@@ -197,8 +197,8 @@ namespace HttpRider
 
             if (!isAjax)
             {
-                // Full pages map each input's id, not its name, to its value; missing attributes
-                // become empty strings.
+                // Full pages map each input's id, not its name, to its value, with its entities
+                // decoded; missing attributes become empty strings.
                 document.LoadHtml(content);
 
                 var collection = document.DocumentNode.SelectNodes("//input");
@@ -207,7 +207,7 @@ namespace HttpRider
                 {
                     return collection
                     .OfType<HtmlNode>()
-                    .Select(o => new KeyValuePair<string, string>(o.GetAttributeValue("id", string.Empty), o.GetAttributeValue("value", string.Empty)))
+                    .Select(o => new KeyValuePair<string, string>(o.GetAttributeValue("id", string.Empty), HtmlEntity.DeEntitize(o.GetAttributeValue("value", string.Empty))))
                     .ToList();
                 }
 
@@ -273,14 +273,14 @@ namespace HttpRider
                                     // most once in the result.
                                     if (!result.Any(o => string.Equals(o.Key, key, StringComparison.OrdinalIgnoreCase)))
                                     {
-                                        result.Add(new KeyValuePair<string, string>(key, node.GetAttributeValue("value", string.Empty)));
+                                        result.Add(new KeyValuePair<string, string>(key, HtmlEntity.DeEntitize(node.GetAttributeValue("value", string.Empty))));
                                     }
                                     else
                                     {
                                         // An existing id keeps its position but takes the newer
                                         // value, so later panels override earlier fields.
                                         var last = result.First(o => string.Equals(o.Key, key, StringComparison.OrdinalIgnoreCase));
-                                        result.Insert(result.IndexOf(last), new KeyValuePair<string, string>(last.Key, node.GetAttributeValue("value", string.Empty)));
+                                        result.Insert(result.IndexOf(last), new KeyValuePair<string, string>(last.Key, HtmlEntity.DeEntitize(node.GetAttributeValue("value", string.Empty))));
                                         result.Remove(last);
                                     }
                                 }

@@ -89,7 +89,7 @@ namespace HttpRider.Tests
         [Fact]
         public void FullPageAnswerMapsInputIdsToValues()
         {
-            Assert.Equal(Pairs("a", "1", "", "", "c", ""), RequestHelper.GetResponsePostAsDictionary("<form><input id=\"a\" value=\"1\"/><input name=\"n\"/><input id=\"c\"/></form>", false));
+            Assert.Equal(Pairs("a", "1 & 2", "", "", "c", ""), RequestHelper.GetResponsePostAsDictionary("<form><input id=\"a\" value=\"1 &amp; 2\"/><input name=\"n\"/><input id=\"c\"/></form>", false));
             Assert.Empty(RequestHelper.GetResponsePostAsDictionary("<p>no inputs</p>", false));
             Assert.Null(RequestHelper.GetResponsePostAsDictionary((string)null, false));
         }
