@@ -223,16 +223,17 @@ namespace HttpRider
                 {
                     // The content holds 'length' characters, '|' among them, so the pieces it was
                     // split into are joined again.
-                    var piece = pieces[i];
+                    var first = i;
+                    var joined = pieces[i].Length;
                     int length;
                     if (parts.Count % 4 == 3 && int.TryParse(parts[parts.Count - 3], out length))
                     {
-                        while (piece.Length < length && i + 1 < pieces.Length)
+                        while (joined < length && i + 1 < pieces.Length)
                         {
-                            piece += "|" + pieces[++i];
+                            joined += 1 + pieces[++i].Length;
                         }
                     }
-                    parts.Add(piece);
+                    parts.Add(string.Join("|", pieces, first, i - first + 1));
                 }
                 // Trailing pieces that do not fill a whole group are dropped, so parts[i + 3] is
                 // always in range for i % 4 == 0. Eleven pieces give 8, two groups.
