@@ -70,7 +70,7 @@ namespace HttpRider
         private LinkLabel linkLabelXlsDemo;
         private LinkLabel linkLabelCsvDemo;
         private TextBox textBoxNotAllowRegexFilter;
-        private Label label1;
+        private Label labelNotAllowRegexFilter;
         private Panel panelTestControl;
         private HttpScenario httpScenario;
         private System.Windows.Forms.Timer timerTest;
@@ -79,12 +79,12 @@ namespace HttpRider
         private Label labelRequestSleep;
         private NumericUpDown numericUpDownRequestSleep;
         private LinkLabel linkLabelFiddler;
-        private Label label2;
+        private Label labelAcknowledgements;
         private LinkLabel linkLabelWizard;
         private LinkLabel linkLabelXPBar;
         private LinkLabel linkLabelAgility;
-        private Label label3;
-        private Label label4;
+        private Label labelTemplates;
+        private Label labelHttpsNotSupported;
         private Button buttonStopTest;
 
         // the source data
@@ -111,9 +111,9 @@ namespace HttpRider
             this.wizard = new Wizard();
             this.wizardPageRecord = new WizardPage();
             this.labelRecording = new System.Windows.Forms.Label();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelHttpsNotSupported = new System.Windows.Forms.Label();
             this.textBoxNotAllowRegexFilter = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelNotAllowRegexFilter = new System.Windows.Forms.Label();
             this.listBoxRecord = new System.Windows.Forms.ListBox();
             this.buttonClear = new System.Windows.Forms.Button();
             this.buttonStop = new System.Windows.Forms.Button();
@@ -122,7 +122,7 @@ namespace HttpRider
             this.labelRegexFilter = new System.Windows.Forms.Label();
             this.headerRecord = new Header();
             this.wizardPageDataSource = new WizardPage();
-            this.label3 = new System.Windows.Forms.Label();
+            this.labelTemplates = new System.Windows.Forms.Label();
             this.linkLabelCsvDemo = new System.Windows.Forms.LinkLabel();
             this.linkLabelSqlDemo = new System.Windows.Forms.LinkLabel();
             this.linkLabelXlsDemo = new System.Windows.Forms.LinkLabel();
@@ -138,7 +138,7 @@ namespace HttpRider
             this.linkLabelXPBar = new System.Windows.Forms.LinkLabel();
             this.linkLabelAgility = new System.Windows.Forms.LinkLabel();
             this.linkLabelFiddler = new System.Windows.Forms.LinkLabel();
-            this.label2 = new System.Windows.Forms.Label();
+            this.labelAcknowledgements = new System.Windows.Forms.Label();
             this.panelLoadScenarioContainer = new System.Windows.Forms.Panel();
             this.checkBoxSkipToDesign = new System.Windows.Forms.CheckBox();
             this.textBoxScenarioFilePath = new System.Windows.Forms.TextBox();
@@ -209,9 +209,9 @@ namespace HttpRider
             // wizardPageRecord
             // 
             this.wizardPageRecord.Controls.Add(this.labelRecording);
-            this.wizardPageRecord.Controls.Add(this.label4);
+            this.wizardPageRecord.Controls.Add(this.labelHttpsNotSupported);
             this.wizardPageRecord.Controls.Add(this.textBoxNotAllowRegexFilter);
-            this.wizardPageRecord.Controls.Add(this.label1);
+            this.wizardPageRecord.Controls.Add(this.labelNotAllowRegexFilter);
             this.wizardPageRecord.Controls.Add(this.listBoxRecord);
             this.wizardPageRecord.Controls.Add(this.buttonClear);
             this.wizardPageRecord.Controls.Add(this.buttonStop);
@@ -243,15 +243,15 @@ namespace HttpRider
             this.labelRecording.Text = "      Recording...";
             this.labelRecording.Visible = false;
             // 
-            // label4
+            // labelHttpsNotSupported
             // 
-            this.label4.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point(325, 404);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(405, 13);
-            this.label4.TabIndex = 26;
-            this.label4.Text = "Https is not supported in this version and for http only GET and POST are accepted" +
+            this.labelHttpsNotSupported.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.labelHttpsNotSupported.AutoSize = true;
+            this.labelHttpsNotSupported.Location = new System.Drawing.Point(325, 404);
+            this.labelHttpsNotSupported.Name = "labelHttpsNotSupported";
+            this.labelHttpsNotSupported.Size = new System.Drawing.Size(405, 13);
+            this.labelHttpsNotSupported.TabIndex = 26;
+            this.labelHttpsNotSupported.Text = "Https is not supported in this version and for http only GET and POST are accepted" +
     "";
             // 
             // textBoxNotAllowRegexFilter
@@ -263,14 +263,14 @@ namespace HttpRider
             this.textBoxNotAllowRegexFilter.Size = new System.Drawing.Size(350, 59);
             this.textBoxNotAllowRegexFilter.TabIndex = 2;
             // 
-            // label1
+            // labelNotAllowRegexFilter
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(12, 93);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(214, 13);
-            this.label1.TabIndex = 1;
-            this.label1.Text = "Regex expressions to exclude certain URLs";
+            this.labelNotAllowRegexFilter.AutoSize = true;
+            this.labelNotAllowRegexFilter.Location = new System.Drawing.Point(12, 93);
+            this.labelNotAllowRegexFilter.Name = "labelNotAllowRegexFilter";
+            this.labelNotAllowRegexFilter.Size = new System.Drawing.Size(214, 13);
+            this.labelNotAllowRegexFilter.TabIndex = 1;
+            this.labelNotAllowRegexFilter.Text = "Regex expressions to exclude certain URLs";
             // 
             // listBoxRecord
             // 
@@ -350,7 +350,7 @@ namespace HttpRider
             // 
             // wizardPageDataSource
             // 
-            this.wizardPageDataSource.Controls.Add(this.label3);
+            this.wizardPageDataSource.Controls.Add(this.labelTemplates);
             this.wizardPageDataSource.Controls.Add(this.linkLabelCsvDemo);
             this.wizardPageDataSource.Controls.Add(this.linkLabelSqlDemo);
             this.wizardPageDataSource.Controls.Add(this.linkLabelXlsDemo);
@@ -371,14 +371,14 @@ namespace HttpRider
             this.wizardPageDataSource.ShowFromBack += new System.EventHandler(this.wizardPageDataSource_Show);
             this.wizardPageDataSource.ShowFromNext += new System.EventHandler(this.wizardPageDataSource_Show);
             // 
-            // label3
+            // labelTemplates
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(246, 201);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(193, 13);
-            this.label3.TabIndex = 12;
-            this.label3.Text = "Connection string and query templates";
+            this.labelTemplates.AutoSize = true;
+            this.labelTemplates.Location = new System.Drawing.Point(246, 201);
+            this.labelTemplates.Name = "labelTemplates";
+            this.labelTemplates.Size = new System.Drawing.Size(193, 13);
+            this.labelTemplates.TabIndex = 12;
+            this.labelTemplates.Text = "Connection string and query templates";
             // 
             // linkLabelCsvDemo
             // 
@@ -500,7 +500,7 @@ namespace HttpRider
             this.wizardPageStartup.Controls.Add(this.linkLabelXPBar);
             this.wizardPageStartup.Controls.Add(this.linkLabelAgility);
             this.wizardPageStartup.Controls.Add(this.linkLabelFiddler);
-            this.wizardPageStartup.Controls.Add(this.label2);
+            this.wizardPageStartup.Controls.Add(this.labelAcknowledgements);
             this.wizardPageStartup.Controls.Add(this.panelLoadScenarioContainer);
             this.wizardPageStartup.Controls.Add(this.radioButtonCreateScenario);
             this.wizardPageStartup.Controls.Add(this.radioButtonLoadScenario);
@@ -566,16 +566,16 @@ namespace HttpRider
             this.linkLabelFiddler.Text = "Fiddler";
             this.linkLabelFiddler.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelFiddler_LinkClicked);
             // 
-            // label2
+            // labelAcknowledgements
             // 
-            this.label2.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Tahoma", 6.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label2.Location = new System.Drawing.Point(3, 416);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(86, 11);
-            this.label2.TabIndex = 7;
-            this.label2.Text = "Acknowledgements";
+            this.labelAcknowledgements.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.labelAcknowledgements.AutoSize = true;
+            this.labelAcknowledgements.Font = new System.Drawing.Font("Tahoma", 6.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labelAcknowledgements.Location = new System.Drawing.Point(3, 416);
+            this.labelAcknowledgements.Name = "labelAcknowledgements";
+            this.labelAcknowledgements.Size = new System.Drawing.Size(86, 11);
+            this.labelAcknowledgements.TabIndex = 7;
+            this.labelAcknowledgements.Text = "Acknowledgements";
             // 
             // panelLoadScenarioContainer
             // 
