@@ -30,14 +30,14 @@ namespace HttpRider
 		private TableLayoutPanel tableLayoutPanelResponse;
 		private Label labelHeadersResponse;
 		private DataGridView dataGridViewHeadersResponse;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
+		private DataGridViewTextBoxColumn ColumnResponseKey;
+		private DataGridViewTextBoxColumn ColumnResponseValue;
 		private Label labelBodyResponse;
 		private TextBox textBoxBodyResponse;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
-		private DataGridViewComboBoxColumn dataGridViewTextBoxColumn5;
-		private DataGridViewTextBoxColumn dataGridViewTextBoxColumn6;
-		private DataGridViewComboBoxColumn dataGridViewComboBoxColumn2;
+		private DataGridViewTextBoxColumn ColumnQueryKey;
+		private DataGridViewComboBoxColumn ColumnQueryValue;
+		private DataGridViewTextBoxColumn ColumnPostKey;
+		private DataGridViewComboBoxColumn ColumnPostValue;
 		private DataGridViewTextBoxColumn ColumnKey;
 		private DataGridViewTextBoxColumn ColumnValue;
 
@@ -263,9 +263,7 @@ namespace HttpRider
 						dataGridViewPostData.Rows[e.RowIndex].Cells[e.ColumnIndex];
 				if (cell.IsInEditMode)
 				{
-					// See the post grid: typed values are added to Items so the combo cell accepts
-					// them.
-					if (!cell.Items.Contains((e.FormattedValue)))
+					if (!cell.Items.Contains(e.FormattedValue))
 					{
 						cell.Items.Add(e.FormattedValue);
 						cell.Tag = e.FormattedValue;
@@ -334,7 +332,9 @@ namespace HttpRider
 						dataGridViewQueryData.Rows[e.RowIndex].Cells[e.ColumnIndex];
 				if (cell.IsInEditMode)
 				{
-					if (!cell.Items.Contains((e.FormattedValue)))
+					// See the post grid: typed values are added to Items so the combo cell accepts
+					// them.
+					if (!cell.Items.Contains(e.FormattedValue))
 					{
 						cell.Items.Add(e.FormattedValue);
 						cell.Tag = e.FormattedValue;
@@ -455,14 +455,14 @@ namespace HttpRider
 			this.tableLayoutPanelResponse = new System.Windows.Forms.TableLayoutPanel();
 			this.labelHeadersResponse = new System.Windows.Forms.Label();
 			this.dataGridViewHeadersResponse = new System.Windows.Forms.DataGridView();
-			this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.ColumnResponseKey = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.ColumnResponseValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.labelBodyResponse = new System.Windows.Forms.Label();
 			this.textBoxBodyResponse = new System.Windows.Forms.TextBox();
-			this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewComboBoxColumn();
-			this.dataGridViewTextBoxColumn6 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.dataGridViewComboBoxColumn2 = new System.Windows.Forms.DataGridViewComboBoxColumn();
+			this.ColumnQueryKey = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.ColumnQueryValue = new System.Windows.Forms.DataGridViewComboBoxColumn();
+			this.ColumnPostKey = new System.Windows.Forms.DataGridViewTextBoxColumn();
+			this.ColumnPostValue = new System.Windows.Forms.DataGridViewComboBoxColumn();
 			this.ColumnKey = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.ColumnValue = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.tabControlRecordDescription.SuspendLayout();
@@ -533,8 +533,8 @@ namespace HttpRider
 			this.dataGridViewQueryData.BackgroundColor = System.Drawing.Color.White;
 			this.dataGridViewQueryData.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.dataGridViewQueryData.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.dataGridViewTextBoxColumn4,
-            this.dataGridViewTextBoxColumn5});
+            this.ColumnQueryKey,
+            this.ColumnQueryValue});
 			this.dataGridViewQueryData.Dock = System.Windows.Forms.DockStyle.Left;
 			this.dataGridViewQueryData.Location = new System.Drawing.Point(3, 23);
 			this.dataGridViewQueryData.Name = "dataGridViewQueryData";
@@ -558,8 +558,8 @@ namespace HttpRider
 			this.dataGridViewPostData.BackgroundColor = System.Drawing.Color.White;
 			this.dataGridViewPostData.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.dataGridViewPostData.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.dataGridViewTextBoxColumn6,
-            this.dataGridViewComboBoxColumn2});
+            this.ColumnPostKey,
+            this.ColumnPostValue});
 			this.dataGridViewPostData.Dock = System.Windows.Forms.DockStyle.Left;
 			this.dataGridViewPostData.Location = new System.Drawing.Point(3, 226);
 			this.dataGridViewPostData.Name = "dataGridViewPostData";
@@ -686,8 +686,8 @@ namespace HttpRider
 			this.dataGridViewHeadersResponse.BackgroundColor = System.Drawing.Color.White;
 			this.dataGridViewHeadersResponse.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			this.dataGridViewHeadersResponse.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.dataGridViewTextBoxColumn1,
-            this.dataGridViewTextBoxColumn2});
+            this.ColumnResponseKey,
+            this.ColumnResponseValue});
 			this.dataGridViewHeadersResponse.Dock = System.Windows.Forms.DockStyle.Left;
 			this.dataGridViewHeadersResponse.Location = new System.Drawing.Point(3, 23);
 			this.dataGridViewHeadersResponse.Name = "dataGridViewHeadersResponse";
@@ -695,19 +695,19 @@ namespace HttpRider
 			this.dataGridViewHeadersResponse.Size = new System.Drawing.Size(668, 94);
 			this.dataGridViewHeadersResponse.TabIndex = 1;
 			// 
-			// dataGridViewTextBoxColumn1
+			// ColumnResponseKey
 			// 
-			this.dataGridViewTextBoxColumn1.HeaderText = "Key";
-			this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
-			this.dataGridViewTextBoxColumn1.ReadOnly = true;
-			this.dataGridViewTextBoxColumn1.Width = 200;
+			this.ColumnResponseKey.HeaderText = "Key";
+			this.ColumnResponseKey.Name = "ColumnResponseKey";
+			this.ColumnResponseKey.ReadOnly = true;
+			this.ColumnResponseKey.Width = 200;
 			// 
-			// dataGridViewTextBoxColumn2
+			// ColumnResponseValue
 			// 
-			this.dataGridViewTextBoxColumn2.HeaderText = "Value";
-			this.dataGridViewTextBoxColumn2.Name = "dataGridViewTextBoxColumn2";
-			this.dataGridViewTextBoxColumn2.ReadOnly = true;
-			this.dataGridViewTextBoxColumn2.Width = 400;
+			this.ColumnResponseValue.HeaderText = "Value";
+			this.ColumnResponseValue.Name = "ColumnResponseValue";
+			this.ColumnResponseValue.ReadOnly = true;
+			this.ColumnResponseValue.Width = 400;
 			// 
 			// labelBodyResponse
 			// 
@@ -729,32 +729,32 @@ namespace HttpRider
 			this.textBoxBodyResponse.Size = new System.Drawing.Size(668, 254);
 			this.textBoxBodyResponse.TabIndex = 3;
 			// 
-			// dataGridViewTextBoxColumn4
+			// ColumnQueryKey
 			// 
-			this.dataGridViewTextBoxColumn4.HeaderText = "Key";
-			this.dataGridViewTextBoxColumn4.Name = "dataGridViewTextBoxColumn4";
-			this.dataGridViewTextBoxColumn4.Width = 150;
+			this.ColumnQueryKey.HeaderText = "Key";
+			this.ColumnQueryKey.Name = "ColumnQueryKey";
+			this.ColumnQueryKey.Width = 150;
 			// 
-			// dataGridViewTextBoxColumn5
+			// ColumnQueryValue
 			// 
-			this.dataGridViewTextBoxColumn5.HeaderText = "Value";
-			this.dataGridViewTextBoxColumn5.Name = "dataGridViewTextBoxColumn5";
-			this.dataGridViewTextBoxColumn5.Resizable = System.Windows.Forms.DataGridViewTriState.True;
-			this.dataGridViewTextBoxColumn5.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
-			this.dataGridViewTextBoxColumn5.Width = 350;
+			this.ColumnQueryValue.HeaderText = "Value";
+			this.ColumnQueryValue.Name = "ColumnQueryValue";
+			this.ColumnQueryValue.Resizable = System.Windows.Forms.DataGridViewTriState.True;
+			this.ColumnQueryValue.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
+			this.ColumnQueryValue.Width = 350;
 			// 
-			// dataGridViewTextBoxColumn6
+			// ColumnPostKey
 			// 
-			this.dataGridViewTextBoxColumn6.HeaderText = "Key";
-			this.dataGridViewTextBoxColumn6.Name = "dataGridViewTextBoxColumn6";
-			this.dataGridViewTextBoxColumn6.ReadOnly = true;
-			this.dataGridViewTextBoxColumn6.Width = 150;
+			this.ColumnPostKey.HeaderText = "Key";
+			this.ColumnPostKey.Name = "ColumnPostKey";
+			this.ColumnPostKey.ReadOnly = true;
+			this.ColumnPostKey.Width = 150;
 			// 
-			// dataGridViewComboBoxColumn2
+			// ColumnPostValue
 			// 
-			this.dataGridViewComboBoxColumn2.HeaderText = "Value";
-			this.dataGridViewComboBoxColumn2.Name = "dataGridViewComboBoxColumn2";
-			this.dataGridViewComboBoxColumn2.Width = 350;
+			this.ColumnPostValue.HeaderText = "Value";
+			this.ColumnPostValue.Name = "ColumnPostValue";
+			this.ColumnPostValue.Width = 350;
 			// 
 			// ColumnKey
 			// 
