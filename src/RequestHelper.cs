@@ -313,11 +313,11 @@ namespace HttpRider
             }
 
             // "&&" gives no empty pair because empty entries are removed.
-            var sp1 = post.Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
+            var pairs = post.Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
 
             // Pieces without '=' are dropped, and text after a second '=' is ignored: "a=b=c"
             // gives a → b.
-            return sp1
+            return pairs
                 .Select(o => o.Split(new string[] { "=" }, StringSplitOptions.None))
                 .Where(o => o.Length > 1)
                 .Select(o => new KeyValuePair<string, string>(HttpUtility.UrlDecode(o[0]), o.Length >= 1 ? HttpUtility.UrlDecode(o[1]) : null))
@@ -335,10 +335,10 @@ namespace HttpRider
             }
 
             // Every '?' is removed, not only the leading one.
-            var sp1 = uri.Query.Replace("?", "").Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
+            var pairs = uri.Query.Replace("?", "").Split(new string[] { "&" }, StringSplitOptions.RemoveEmptyEntries);
 
             // A name without '=' is kept with a null value, so "a&b=1" gives a → null and b → 1.
-            return sp1
+            return pairs
                 .Select(o => o.Split(new string[] { "=" }, StringSplitOptions.None))
                 .Select(o => new KeyValuePair<string, string>(HttpUtility.UrlDecode(o[0]), o.Length > 1 ? HttpUtility.UrlDecode(o[1]) : null))
                 .ToList();
