@@ -1287,7 +1287,7 @@ namespace HttpRider
 
                     // filter
                     if (filterAllowRegex.Count == 0 || filterAllowRegex.Any(f => f.IsMatch(url.AbsoluteUri)))
-                        if ((!filterNotAllowRegex.Any(f => f.IsMatch(url.AbsoluteUri))))
+                        if (!filterNotAllowRegex.Any(f => f.IsMatch(url.AbsoluteUri)))
                         {
                             // get data from fiddler session
                             var requestHeader = Enumerable.Range(0, session.oRequest.headers.Count()).Select(i => new KeyValuePair<string, string>(session.oRequest.headers[i].Name, session.oRequest.headers[i].Value)).ToList();
